@@ -1,0 +1,18 @@
+using UnityEngine;
+using UnityEngine.Networking;
+
+
+public class BlasterGirlController : MonoBehaviour {
+
+
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+
+}
