@@ -128,7 +128,7 @@ public class BG_AIshoot : NetworkBehaviour {
 			doMuzzleFlash();
 			// The shot is requested through BG_WeaponAcuation. It uses the current tube before
 			// nextSalvoTube advances it.
-			GetComponent<BG_WeaponAcuation>().CallCmdFireBoolet( projectile.name, salvoTube().position, randomInaccuratePosition(), speed , damage, splashDamage, splashRadius);
+			GetComponent<BG_WeaponAcuation>().CmdFireBoolet( projectile.name, salvoTube().position, randomInaccuratePosition(), speed , damage, splashDamage, splashRadius);
 			applyRecoil();
 			applyBloom();
 

@@ -28,5 +28,6 @@ public class BG_WeaponAcuation : NetworkBehaviour {
         Physics.IgnoreCollision(newBoolet.GetComponent<Collider>(), gameObject.GetComponent<Collider>());
 
         NetworkServer.Spawn(newBoolet);
+        newBoolet.GetComponent<projectileDealDamage>().RpcColorize();
     }
 }

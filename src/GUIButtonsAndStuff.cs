@@ -21,6 +21,7 @@ public class GUIButtonsAndStuff : MonoBehaviour {
     public void ResetLevel()
     {
         Debug.Log("Level Reset hath BEGUN!");
+        allObjects = FindObjectsOfType<GameObject>(true);
         for (int i = allObjects.Length - 1; i >= 0; i = i-1)
         {
             if (allObjects[i].GetComponent<playerLife>())

@@ -21,6 +21,7 @@ public class playerLife : NetworkBehaviour {
 	// Use this for initialization
 	void Start () {
 		currenthealth = startingHealth;
+		spawnPosition = transform.position;
 		// The scene needs an object tagged MasterControl with a MatchRecord, or Start throws.
 		masterControl = GameObject.FindGameObjectWithTag("MasterControl").GetComponent<MatchRecord>();
 		localSetup = GetComponent<SetupLocalPlayer>();

@@ -29,6 +29,7 @@ public class targetDummy : NetworkBehaviour {
 
         target = GameObject.FindGameObjectWithTag("Player");
         isAlive = true;
+        currentHealth = startingHealth;
 
         mygun = GetComponentInChildren<targetDummyShoot>();
     }
