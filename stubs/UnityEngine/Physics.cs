@@ -50,7 +50,7 @@ namespace UnityEngine {
 			get {
 				var b = bounds;
 				if (b.min.y <= Physics.Skin) return true;
-				return Physics.Live().Any(o => o != this && !Physics.Ignored(this, o) && Overlaps(Shift(b, new Vector3(0, -2 * Physics.Skin, 0)), o.bounds) && o.bounds.max.y <= b.min.y + Physics.Skin);
+				return Physics.Live().Any(o => o.transform.root != transform.root && !Physics.Ignored(this, o) && Overlaps(Shift(b, new Vector3(0, -2 * Physics.Skin, 0)), o.bounds) && o.bounds.max.y <= b.min.y + Physics.Skin);
 			}
 		}
 
