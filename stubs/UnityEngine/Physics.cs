@@ -147,12 +147,12 @@ namespace UnityEngine {
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) {
 			hitInfo = default;
 			Vector3 dir = direction.normalized;
-			float best = maxDistance;
+			float best = maxDistance, reach = Math.Min(maxDistance, 1e6f); // finite: 0 * infinity is NaN
 			foreach (Collider c in Live()) {
 				var b = c.bounds;
 				if (Inside(origin, b)) continue;
-				if (Sweep((origin, origin), dir * maxDistance, b, out float t, out Vector3 n) && t * maxDistance <= best) {
-					best = t * maxDistance;
+				if (Sweep((origin, origin), dir * reach, b, out float t, out Vector3 n) && t * reach <= best) {
+					best = t * reach;
 					hitInfo = new RaycastHit { collider = c, point = origin + dir * best, normal = n, distance = best };
 				}
 			}
