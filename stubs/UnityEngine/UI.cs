@@ -16,8 +16,18 @@ namespace UnityEngine.UI {
 		public string text = "";
 		public Color color = Color.white;
 		public CanvasRenderer canvasRenderer => GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>();
-		// The fade is not drawn: the canvas renderer takes the colour it fades to.
-		public void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) => canvasRenderer.SetColor(targetColor);
+		// Nothing is drawn: the canvas renderer's colour goes to the target over the duration.
+		[NonSerialized] Color fadeFrom, fadeTo;
+		[NonSerialized] float fadeTime, fadeDuration;
+		public void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) {
+			(fadeFrom, fadeTo, fadeTime, fadeDuration) = (canvasRenderer.GetColor(), targetColor, 0, duration);
+			if (duration <= 0) canvasRenderer.SetColor(targetColor);
+		}
+		void Update() {
+			if (fadeTime >= fadeDuration) return;
+			fadeTime += Time.deltaTime;
+			canvasRenderer.SetColor(Color.Lerp(fadeFrom, fadeTo, fadeTime / fadeDuration));
+		}
 	}
 
 	public class Outline : MonoBehaviour {
