@@ -76,8 +76,8 @@ namespace UnityEngine {
 			CharacterController.BeginFrame(deltaTime);
 			foreach (Behaviour b in Live()) if (!started.Contains(b) && b.isActiveAndEnabled && started.Add(b)) Call(b, "Start");
 			Physics.Step(deltaTime);
+			foreach (NavMeshAgent agent in Live().OfType<NavMeshAgent>()) if (agent.isActiveAndEnabled) agent.Step(deltaTime); // before Update, as in the engine
 			foreach (Behaviour b in Live()) if (started.Contains(b) && b.isActiveAndEnabled) Call(b, "Update");
-			foreach (NavMeshAgent agent in Live().OfType<NavMeshAgent>()) if (agent.isActiveAndEnabled) agent.Step(deltaTime);
 			foreach (Animator anim in Live().OfType<Animator>()) {
 				if (!anim.isActiveAndEnabled) continue;
 				anim.gameObject.BroadcastToSelf("OnAnimatorMove");
