@@ -66,7 +66,7 @@ namespace UnityEngine {
 				if (o.transform.root == transform.root || Physics.Ignored(this, o) || Overlaps(start, o.bounds)) continue;
 				if (Physics.Sweep(start, motion, o.bounds, out float hitT, out Vector3 n) && hitT < t) { t = hitT; blocker = o; normal = n; }
 			}
-			Vector3 step = motion * Math.Max(0, t - 1e-3f);
+			Vector3 step = blocker == null ? motion : motion * Math.Max(0, t - 1e-3f);
 			if (start.min.y + step.y < 0) step.y = -start.min.y;
 			transform.position += step;
 			moved += step;
