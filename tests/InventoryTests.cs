@@ -186,7 +186,7 @@ public class InventoryTests : SceneTest {
 	}
 
 	[Fact]
-	public void ArenaSpawnerRefillsOnlyAfterItsItemIsTaken() {
+	public void ArenaSpawnerRefillsOnlyOnceItsItemIsGone() {
 		GameObject[] it = Items(0);
 		Transform spot = arena.weaponSpawner.GetComponent<ItemSpawner>().spawnLocation;
 		arena.weaponSpawner.GetComponent<ItemSpawner>().respawnTime = 1;
@@ -196,9 +196,10 @@ public class InventoryTests : SceneTest {
 		Assert.Equal(1, spot.childCount);
 		Press("ItemPickup");
 		Assert.Same(it[0], inv.getItem(false));
-		Frames(50);
+		Frames(70); // held, not gone: no new one
 		Assert.Equal(0, spot.childCount);
-		Frames(15);
+		Object.Destroy(it[0]);
+		Frames(70);
 		Assert.Equal(1, spot.childCount);
 		Assert.NotSame(it[0], spot.GetChild(0).gameObject);
 		Assert.True(spot.GetChild(0).GetComponent<Rigidbody>().isKinematic);
@@ -224,11 +225,11 @@ public class InventoryTests : SceneTest {
 		Transform wave = Spawner(true), pickup = Spawner(false);
 		Frames(75);
 		Assert.Equal((1, 1), (wave.childCount, pickup.childCount));
-		wave.GetChild(0).SetParent(null);
-		pickup.GetChild(0).SetParent(null);
+		Object.Destroy(wave.GetChild(0).gameObject);
+		Object.Destroy(pickup.GetChild(0).gameObject);
 		Frames(53); // t = 2.13: the wave's second beat is past
 		Assert.Equal((1, 0), (wave.childCount, pickup.childCount));
-		Frames(14); // t = 2.37: a second after the take
+		Frames(14); // t = 2.37: a second after it went
 		Assert.Equal(1, pickup.childCount);
 
 		NetworkServer.active = false;
