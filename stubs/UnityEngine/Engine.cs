@@ -47,16 +47,16 @@ namespace UnityEngine {
 
 		/// <summary>Turns an object made in code into a prefab: out of the scene, no callbacks, only a source for copies.</summary>
 		public static GameObject MakePrefab(GameObject root) {
-			foreach (Transform t in root.GetComponentsInAll()) {
+			foreach (Transform t in root.Hierarchy()) {
 				t.gameObject.isAsset = true;
 				objects.Remove(t.gameObject);
 			}
 			return root;
 		}
-		static IEnumerable<Transform> GetComponentsInAll(this GameObject go) {
+		static IEnumerable<Transform> Hierarchy(this GameObject go) {
 			yield return go.transform;
 			foreach (Transform c in go.transform.children.ToArray())
-				foreach (Transform t in c.gameObject.GetComponentsInAll()) yield return t;
+				foreach (Transform t in c.gameObject.Hierarchy()) yield return t;
 		}
 
 		/// <summary>Registers what Resources.Load returns under that name.</summary>
@@ -130,7 +130,7 @@ namespace UnityEngine {
 				return;
 			}
 			var go = (GameObject)obj;
-			foreach (Transform t in go.GetComponentsInAll().ToList()) {
+			foreach (Transform t in go.Hierarchy().ToList()) {
 				t.gameObject.destroyed = true;
 				foreach (Component comp in t.gameObject.components) comp.destroyed = true;
 				objects.Remove(t.gameObject);
