@@ -80,8 +80,8 @@ namespace UnityEngine {
 			foreach (Behaviour b in Live()) if (started.Contains(b) && b.isActiveAndEnabled) Call(b, "Update");
 			foreach (Animator anim in Live().OfType<Animator>()) {
 				if (!anim.isActiveAndEnabled) continue;
-				anim.gameObject.BroadcastToSelf("OnAnimatorMove");
-				anim.gameObject.BroadcastToSelf("OnAnimatorIK");
+				anim.gameObject.SendToScripts("OnAnimatorMove", null, false, true);
+				anim.gameObject.SendToScripts("OnAnimatorIK", null, false, true);
 			}
 			ResumeCoroutines();
 			Input.EndFrame();
@@ -94,11 +94,6 @@ namespace UnityEngine {
 				UnityEngine.SceneManagement.SceneManager.activeScene = sceneToLoad;
 				sceneToLoad = null;
 			}
-		}
-
-		static void BroadcastToSelf(this GameObject go, string name) {
-			foreach (Component c in go.components.ToArray())
-				if (c is MonoBehaviour m && m.enabled && !m.destroyed && FindMethod(c.GetType(), name, null) is MethodInfo mi) Call(c, mi, null);
 		}
 
 		static List<Behaviour> Live() => objects.ToList().SelectMany(g => g.components.ToList()).OfType<Behaviour>().Where(b => !b.destroyed).ToList();

@@ -156,15 +156,20 @@ namespace UnityEngine {
 		public void BroadcastMessage(string methodName) => Broadcast(methodName, null, false);
 		public void BroadcastMessage(string methodName, object parameter) => Broadcast(methodName, parameter, true);
 		void Broadcast(string methodName, object parameter, bool hasParameter) {
+			SendToScripts(methodName, parameter, hasParameter, false);
+			foreach (Transform child in transform.children.ToArray())
+				if (child.gameObject.activeInHierarchy) child.gameObject.Broadcast(methodName, parameter, hasParameter);
+		}
+
+		// Calls the named method on each script of this object alone (the enabled ones, for the loop's callbacks).
+		internal void SendToScripts(string methodName, object parameter, bool hasParameter, bool enabledOnly) {
 			foreach (Component c in components.ToArray()) {
-				if (c.destroyed || c is not MonoBehaviour) continue;
+				if (c.destroyed || c is not MonoBehaviour script || (enabledOnly && !script.enabled)) continue;
 				var m = Engine.FindMethod(c.GetType(), methodName, parameter);
 				if (m == null) continue;
 				object[] args = m.GetParameters().Length == 1 ? new[] { hasParameter ? parameter : null } : null;
 				Engine.Call(c, m, args);
 			}
-			foreach (Transform child in transform.children.ToArray())
-				if (child.gameObject.activeInHierarchy) child.gameObject.Broadcast(methodName, parameter, hasParameter);
 		}
 
 		public static GameObject Find(string name) => Engine.SceneObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == name);

@@ -206,16 +206,10 @@ namespace UnityEngine {
 				foreach (var hit in hits.OrderBy(h => h.t)) {
 					touched.Add((hit.mine, hit.other));
 					touched.Add((hit.other, hit.mine));
-					hit.mine.gameObject.BroadcastToScripts("OnCollisionEnter", new Collision { gameObject = hit.other.gameObject, collider = hit.other });
-					hit.other.gameObject.BroadcastToScripts("OnCollisionEnter", new Collision { gameObject = hit.mine.gameObject, collider = hit.mine });
+					hit.mine.gameObject.SendToScripts("OnCollisionEnter", new Collision { gameObject = hit.other.gameObject, collider = hit.other }, true, false);
+					hit.other.gameObject.SendToScripts("OnCollisionEnter", new Collision { gameObject = hit.mine.gameObject, collider = hit.mine }, true, false);
 				}
 			}
-		}
-
-		static void BroadcastToScripts(this GameObject go, string name, object arg) {
-			foreach (Component c in go.components.ToArray())
-				if (c is MonoBehaviour && !c.destroyed && Engine.FindMethod(c.GetType(), name, arg) is System.Reflection.MethodInfo m)
-					Engine.Call(c, m, m.GetParameters().Length == 1 ? new[] { arg } : null);
 		}
 	}
 }
