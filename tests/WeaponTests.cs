@@ -192,13 +192,9 @@ public class WeaponTests : SceneTest {
 		Assert.Empty(Engine.Errors);
 	}
 
-	projectileDealDamage Fire(Vector3 position, float radius) {
-		var p = (GameObject)Object.Instantiate(arena.projectilePrefab, position, Quaternion.identity);
-		p.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 6);
-		var d = p.AddComponent<projectileDealDamage>();
-		d.setStats(10, 5, radius, 1);
-		return d;
-	}
+	// A shot as the guns fire it: along +z, at their speed, with splash 5 within radius.
+	void Fire(Vector3 tube, float radius) =>
+		arena.players[0].GetComponent<BG_WeaponAcuation>().CmdFireBoolet(arena.projectilePrefab.name, tube, Quaternion.identity, 1000, 10, 5, radius);
 
 	GameObject Target(Vector3 position) {
 		GameObject t = Make("Target", null, position);
@@ -213,16 +209,18 @@ public class WeaponTests : SceneTest {
 	[Fact]
 	public void AHitDamagesTheFirstMatchOnlyAndSplashesWithinItsRadius() {
 		arena = Arena.Build(("Red", Color.red), ("Blue", Color.blue));
-		GameObject wall = Target(new Vector3(0, 1, 2));
-		GameObject both = Target(new Vector3(10, 1, 2));
+		GameObject wall = Target(new Vector3(10, 1, 2));
+		arena.players[1].transform.position = new Vector3(12, 0, 2);	// beside the hit, out of the shot's way
+		GameObject both = Target(new Vector3(20, 1, 2));
 		var stats = both.AddComponent<BG_Stats>();
 		stats.currentHealth = 50;
-		Fire(new Vector3(0, 1, 1.2f), 2);
-		Fire(new Vector3(10, 1, 1.2f), 0);
+		Frames(1);
+		Fire(new Vector3(10, 1, 1), 3);
+		Fire(new Vector3(20, 1, 1), 0);
 		Frames(20);
 		Assert.Equal(2, wall.GetComponent<AudioSource>().played.Count);	// hit and splash
-		Assert.Equal(95, arena.players[0].GetComponent<playerLife>().currenthealth);
-		Assert.Equal(100, arena.players[1].GetComponent<playerLife>().currenthealth);
+		Assert.Equal(95, arena.players[1].GetComponent<playerLife>().currenthealth);
+		Assert.Equal(100, arena.players[0].GetComponent<playerLife>().currenthealth);
 		Assert.Equal(40, stats.currentHealth);
 		Assert.Empty(both.GetComponent<AudioSource>().played);
 		Assert.Empty(Engine.Errors);

@@ -108,11 +108,13 @@ namespace UnityEngine {
 		}
 	}
 
-	// No navigation mesh: the agent walks straight to its destination at its speed.
+	// No navigation mesh: the agent walks straight to its destination at its speed, turning its
+	// object to face where it goes (updateRotation, as in the engine).
 	public class NavMeshAgent : Behaviour {
 		public float speed = 3.5f;
 		public float radius = 0.5f;
 		public bool updatePosition = true;
+		public bool updateRotation = true;
 		[NonSerialized] Vector3? next;
 		[NonSerialized] Vector3? destination;
 		[NonSerialized] bool stopped;
@@ -140,6 +142,8 @@ namespace UnityEngine {
 				float step = speed * dt;
 				next = to.magnitude <= step ? destination.Value : from + to.normalized * step;
 			} else next = from;
+			Vector3 travel = new Vector3(next.Value.x - from.x, 0, next.Value.z - from.z);
+			if (updateRotation && travel != Vector3.zero) transform.rotation = Quaternion.LookRotation(travel, Vector3.up);
 			if (updatePosition) transform.position = next.Value;
 		}
 	}

@@ -152,13 +152,13 @@ namespace UnityEngine {
 		}
 
 		// Calls the named method, private ones too, on every script of this object and of its
-		// active children.
+		// children, the active ones alone, as in the engine.
 		public void BroadcastMessage(string methodName) => Broadcast(methodName, null, false);
 		public void BroadcastMessage(string methodName, object parameter) => Broadcast(methodName, parameter, true);
 		void Broadcast(string methodName, object parameter, bool hasParameter) {
+			if (!activeInHierarchy) return;
 			SendToScripts(methodName, parameter, hasParameter, false);
-			foreach (Transform child in transform.children.ToArray())
-				if (child.gameObject.activeInHierarchy) child.gameObject.Broadcast(methodName, parameter, hasParameter);
+			foreach (Transform child in transform.children.ToArray()) child.gameObject.Broadcast(methodName, parameter, hasParameter);
 		}
 
 		// Calls the named method on each script of this object alone (the enabled ones, for the loop's callbacks).

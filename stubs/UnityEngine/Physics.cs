@@ -186,7 +186,8 @@ namespace UnityEngine {
 		}
 
 		// Each frame a body that is not kinematic moves by its velocity (and falls with gravity); a
-		// collider it moves into or through collides with it once: OnCollisionEnter on both objects.
+		// collider it moves into or through collides with it once: OnCollisionEnter on both objects,
+		// sent with the body where it touches, before it goes on to the end of its step.
 		internal static void Step(float dt) {
 			foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>()) {
 				if (body.destroyed || body.isKinematic) continue;
@@ -202,13 +203,15 @@ namespace UnityEngine {
 						else if (Sweep(box, motion, other.bounds, out float t, out _)) hits.Add((t, mine, other));
 					}
 				}
-				body.transform.position += motion;
+				Vector3 start = body.transform.position;
 				foreach (var hit in hits.OrderBy(h => h.t)) {
+					body.transform.position = start + motion * hit.t;
 					touched.Add((hit.mine, hit.other));
 					touched.Add((hit.other, hit.mine));
 					hit.mine.gameObject.SendToScripts("OnCollisionEnter", new Collision { gameObject = hit.other.gameObject, collider = hit.other }, true, false);
 					hit.other.gameObject.SendToScripts("OnCollisionEnter", new Collision { gameObject = hit.mine.gameObject, collider = hit.mine }, true, false);
 				}
+				body.transform.position = start + motion;
 			}
 		}
 	}
