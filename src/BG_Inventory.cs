@@ -255,7 +255,7 @@ public class BG_Inventory : NetworkBehaviour
 			
 			items[rightHandInvSlot] = null; //empty that inventory slot
 			
-			moveToInvSlot(rightHandInvSlot++); //increment the inventory
+			invSlotUp(rightHandInvSlot); //move to the next item up
 			refreshSelectedItem();
 		}
 	}
@@ -314,6 +314,7 @@ public class BG_Inventory : NetworkBehaviour
 			} else if (slot>rightHandInvSlot){
 				invSlotDown(slot);
 			}
+			refreshSelectedItem();
 			return;
 		}
 		
@@ -527,6 +528,7 @@ public class BG_Inventory : NetworkBehaviour
 			rightHandInvSlot = leftHandInvSlot;
 			leftHandInvSlot = -1;
 		}
+		refreshSelectedItem();
 	}
 
 	//used for our current botched block pickup storage function

@@ -33,7 +33,7 @@ public class ItemSpawner : NetworkBehaviour {
 
 		if(timer >= respawnTime) {
 			timer=0;
-			if(myItem == null) {
+			if(myItem == null || spawnLocation.childCount <= 0) {
 				spawnItem();
 			}
 		}

@@ -72,11 +72,8 @@ public class targetDummyShoot : MonoBehaviour {
         //cooldown progress
         cooldownProgress += Time.deltaTime;
 
-        if (!targetInLOS())
-        {
-            // This only clears the flag. targetDummy reads it to decide when to pick a new target.
-            gameObject.GetComponentInParent<targetDummy>().canSeeTarget = false;
-        }
+        // targetDummy reads this flag to decide when to pick a new target.
+        gameObject.GetComponentInParent<targetDummy>().canSeeTarget = targetInLOS();
 
         if (Input.GetKeyUp(keyToFire))
         {

@@ -88,7 +88,10 @@ public class InventoryTests : SceneTest {
 		Assert.True((it[0].transform.position - at).magnitude > 0.5f);
 		Assert.True(animator.GetBool("rightHandWeapon"));
 
+		(inv.items[9], inv.items[1], inv.rightHandInvSlot) = (it[1], null, 9); // the last item, in the last slot
 		Press(KeyCode.G);
+		Assert.Null(inv.items[9]);
+		Assert.InRange(inv.rightHandInvSlot, 0, 9);
 		Assert.False(animator.GetBool("rightHandWeapon"));
 		Assert.Empty(Engine.Errors);
 	}
@@ -101,8 +104,14 @@ public class InventoryTests : SceneTest {
 		Press(KeyCode.Alpha0);
 		Assert.Equal(0, inv.rightHandInvSlot);
 		Assert.True(it[0].activeSelf && !it[2].activeSelf);
+		it[2].name = "Third";
+		Probe third = it[2].AddComponent<Probe>();
 		Press(KeyCode.Alpha5); // empty: searched back down to 2
 		Assert.Equal(2, inv.rightHandInvSlot);
+		Assert.True(it[2].activeSelf && !it[0].activeSelf);
+		Assert.Equal("Third", arena.canvas.transform.Find("ItemMonitor").GetComponent<BG_MasterCanvas_ItemMonitor>().nameReadout.text);
+		Press("Fire1");
+		Assert.Equal("Pp", third.got);
 		Scroll(0.1f);
 		Assert.Equal(0, inv.rightHandInvSlot);
 		Scroll(-0.1f);
@@ -132,7 +141,10 @@ public class InventoryTests : SceneTest {
 		Press("Fire1");
 		Press("Fire2");
 		Assert.Equal("PpSs", b.got);
+		inv.rightHandInvSlot = 0; // selected, not yet shown: a hidden item gets no fire
+		Press("Fire1");
 		Assert.Equal("", a.got);
+		inv.rightHandInvSlot = 1;
 
 		Press(KeyCode.Q);
 		Assert.Same(it[1], inv.getItem(true));
@@ -152,6 +164,7 @@ public class InventoryTests : SceneTest {
 		Assert.Null(inv.getItem(true));
 		Assert.Same(it[0], inv.getItem(false));
 		Assert.Same(inv.rightHand, it[0].transform.parent);
+		Assert.True(it[0].activeSelf && !it[1].activeSelf);
 		Press("Fire2");
 		Assert.Equal("PpSs", a.got);
 		Assert.Empty(Engine.Errors);
@@ -186,19 +199,17 @@ public class InventoryTests : SceneTest {
 	}
 
 	[Fact]
-	public void ArenaSpawnerRefillsOnlyOnceItsItemIsGone() {
+	public void ArenaSpawnerRefillsOnceItsItemIsTaken() {
 		GameObject[] it = Items(0);
 		Transform spot = arena.weaponSpawner.GetComponent<ItemSpawner>().spawnLocation;
 		arena.weaponSpawner.GetComponent<ItemSpawner>().respawnTime = 1;
 		Assert.True(it[0].GetComponent<Rigidbody>().isKinematic);
 		Assert.Equal(spot.position, it[0].transform.position);
-		Frames(70);
+		Frames(70); // waiting to be taken: no new one
 		Assert.Equal(1, spot.childCount);
 		Press("ItemPickup");
 		Assert.Same(it[0], inv.getItem(false));
-		Frames(70); // held, not gone: no new one
 		Assert.Equal(0, spot.childCount);
-		Object.Destroy(it[0]);
 		Frames(70);
 		Assert.Equal(1, spot.childCount);
 		Assert.NotSame(it[0], spot.GetChild(0).gameObject);
@@ -225,7 +236,7 @@ public class InventoryTests : SceneTest {
 		Transform wave = Spawner(true), pickup = Spawner(false);
 		Frames(75);
 		Assert.Equal((1, 1), (wave.childCount, pickup.childCount));
-		Object.Destroy(wave.GetChild(0).gameObject);
+		wave.GetChild(0).SetParent(null); // taken
 		Object.Destroy(pickup.GetChild(0).gameObject);
 		Frames(53); // t = 2.13: the wave's second beat is past
 		Assert.Equal((1, 0), (wave.childCount, pickup.childCount));

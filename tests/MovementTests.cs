@@ -101,13 +101,14 @@ public class MovementTests : SceneTest {
 	public void BotHuntsUntilWalledAndDies() {
 		Arena a = Two();
 		BG_FoeBot bot = Bot(a, -5);
+		bot.transform.rotation = Quaternion.Euler(0, 180, 0); // facing away: it turns as it walks
 		var anim = bot.GetComponent<Animator>();
 		var stats = bot.GetComponent<BG_Stats>();
 		(stats.maximumHealth, stats.currentHealth, stats.isAlive, stats.respawnTimeBase) = (10, 10, true, 1);
 		Frames(90);
 		Assert.InRange(At(bot).z, -4.6f, -4.4f);
 		Assert.True(!anim.GetBool("idle") && anim.GetFloat("Forward") > 0.9f);
-		Assert.True(a.players[0].GetComponent<playerLife>().currenthealth < 100);
+		Assert.True(Match.FramesUntil(() => a.players[0].GetComponent<playerLife>().currenthealth < 100, 30));
 		Wall(V(0, 0, -2), V(4, 4, 0.2f));
 		int shots = Shots();
 		Frames(60);
@@ -140,7 +141,7 @@ public class MovementTests : SceneTest {
 			Frames(60);
 			Assert.Equal(a.players[0], bot.interactTarget);
 		}
-		agent.Warp(V(0, 0, -21));
+		agent.Warp(V(0, 0, -22));
 		Frames(60);
 		Assert.Null(bot.interactTarget);
 		UnityEngine.Networking.NetworkServer.active = false;
@@ -204,11 +205,13 @@ public class MovementTests : SceneTest {
 		Assert.Equal(3, Shots());
 		Frames(10);
 		Assert.True(Shots() > 3);
+		bool Faces(int i) => Vector3.Dot(d.transform.forward, (At(a.players[i].transform) - At(d)).normalized) > 0.999f;
+		gun.firingInterval = 3; // idle long past timeUntilBored, with its target in sight
+		Assert.False(Match.FramesUntil(() => !Faces(0), 150));
 		Wall(V(8, 1, 3), V(0.2f, 4, 20));
 		int shots = Shots();
 		Frames(60);
 		Assert.Equal(shots, Shots());
-		bool Faces(int i) => Vector3.Dot(d.transform.forward, (At(a.players[i].transform) - At(d)).normalized) > 0.999f;
 		Assert.True(Faces(0));
 		Assert.True(Match.FramesUntil(() => Faces(1), 300));
 		Assert.Empty(Engine.Errors);
@@ -276,13 +279,14 @@ public class MovementTests : SceneTest {
 		var slide = Make("Slide").AddComponent<moveOverTime>();
 		(slide.moveX, slide.rotateX) = (2, 45);
 		var swing = Make("Swing").AddComponent<moveOverTime>();
-		(swing.moveX, swing.secondsXPP, swing.pingPongXPos) = (1, System.MathF.PI, true);
+		(swing.moveX, swing.secondsXPP, swing.pingPongXPos, swing.rotateY) = (1, System.MathF.PI, true, 20);
 		Input.SetAxis(X, 0.2f);
 		Input.SetAxis("Xbox360ControllerRightY", 1);
 		Frames(30);
 		Assert.InRange(At(swing).x, 1, 1.05f);
 		Frames(30);
 		Assert.InRange(At(swing).x, 0, 0.05f);
+		Assert.Equal(20, swing.transform.rotation.eulerAngles.y, 2);
 		Assert.InRange(At(f).x, 6.5f, 6.7f);
 		Assert.True(Vector3.Dot(cam.transform.forward, V(0, -5, 10).normalized) > 0.999f);
 		Assert.Equal(2, At(slide).x, 3);
