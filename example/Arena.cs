@@ -30,6 +30,7 @@ public class Arena {
 			lobbyPlayer.playerColor = lobby[i].color;
 			lobbyPlayer.playerIndex = i;
 			lobbyPlayer.helmetsIndex = i % 2;
+			lobbyPlayer.vambracesIndex = i % 2;
 			Transform start = arena.spawnPoints[i % arena.spawnPoints.Length].transform;
 			GameObject player = Object.Instantiate(arena.playerPrefab, start.position, start.rotation) as GameObject;
 			if (i == 0) Engine.SetLocalPlayer(player);
@@ -82,7 +83,7 @@ public class Arena {
 		row.SetActive(false);
 		killBoardTable.DefaultItem = rowComponent;
 
-		spawnPoints = new[] { Make("SpawnPoint A", null, Vector3.zero), Make("SpawnPoint B", null, new Vector3(0, 0, 6)) };
+		spawnPoints = new[] { Make("SpawnPoint A", null, new Vector3(0, 0, -1)), Make("SpawnPoint B", null, new Vector3(0, 0, 6)) };
 		spawnPoints[1].transform.rotation = Quaternion.Euler(0, 180, 0);
 		foreach (GameObject point in spawnPoints) point.tag = "SpawnPoint";
 
@@ -168,7 +169,7 @@ public class Arena {
 		anim.topLevelPlayer = p;
 		anim.enabled = false;
 
-		// Armour: a placeholder piece per slot, two helmets, each made for its bone.
+		// Armour: a placeholder piece per slot, two helmets and two pairs of vambraces, each made for its bone.
 		foreach (string bone in new[] { "Head", "Chest", "Hips", "LeftLeg", "RightLeg", "Back", "LeftArm", "RightArm" }) Make(bone, p, new Vector3(0, 1, 0));
 		wardrobe.helmets = new[] { Armour("HelmetA", "Head"), Armour("HelmetB", "Head") };
 		wardrobe.cuirass = new[] { Armour("Cuirass", "Chest") };
@@ -176,8 +177,8 @@ public class Arena {
 		wardrobe.greaves = new[] { Armour("GreaveL", "LeftLeg") };
 		wardrobe.greaves2 = new[] { Armour("GreaveR", "RightLeg") };
 		wardrobe.wings = new[] { Armour("Wings", "Back") };
-		wardrobe.vambraces = new[] { Armour("VambraceL", "LeftArm") };
-		wardrobe.vambraces2 = new[] { Armour("VambraceR", "RightArm") };
+		wardrobe.vambraces = new[] { Armour("VambraceL", "LeftArm"), Armour("VambraceL2", "LeftArm") };
+		wardrobe.vambraces2 = new[] { Armour("VambraceR", "RightArm"), Armour("VambraceR2", "RightArm") };
 		wardrobe.character = dressUp;
 
 		GameObject body = Make("Body", p, Vector3.zero);

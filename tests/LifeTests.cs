@@ -42,7 +42,7 @@ public class LifeTests : SceneTest {
 		Assert.All(a.canvas.GetComponentsInChildren<BG_MasterCanvas_ItemMonitor>(), m => Assert.Same(me, m.player));
 		Assert.All(a.canvas.GetComponents<playerLifeDependantVisibility>(), v => Assert.True(v.player == me && v.enabled));
 		Assert.Equal("HelmetB(Clone)", you.transform.Find("Head").GetChild(0).name);
-		Assert.Equal("VambraceR(Clone)", you.transform.Find("RightArm").GetChild(0).name);
+		Assert.Equal("VambraceR2(Clone)", you.transform.Find("RightArm").GetChild(0).name);
 		Assert.Equal(Color.blue, you.transform.Find("Body").GetComponent<SkinnedMeshRenderer>().materials[0].GetColor("_Color"));
 		Assert.Equal(Color.blue, you.transform.Find("Head").GetComponentInChildren<MeshRenderer>().material.GetColor("_EmissionColor"));
 		Assert.Equal(a.players, a.matchRecord.players);
@@ -153,9 +153,11 @@ public class LifeTests : SceneTest {
 		Arena a = Arena.Build(("Red", Color.red), ("Blue", Color.blue), ("Green", Color.green));
 		Frames(1);
 		MatchRecord r = a.matchRecord;
+		string Notice() => Object.FindObjectsOfType<Notify>(true).Last().text.text;
 		r.PlayerKilled(1, -1);
-		Assert.Equal("<color=#0000FFFF>Blue</color> was killed by", Object.FindObjectsOfType<Notify>(true).Single(n => n.gameObject != a.notifyTemplate).text.text.TrimEnd());
+		Assert.Equal("<color=#0000FFFF>Blue</color> was killed by", Notice().TrimEnd());
 		r.PlayerKilled(2, 0);
+		Assert.Equal("<color=#00FF00FF>Green</color> was killed by <color=#FF0000FF>Red</color>", Notice());
 		r.PlayerKilled(2, 0);
 		r.PlayerKilled(2, 1);
 		r.PlayerKilled(1, -1);
