@@ -40,7 +40,6 @@ public static class Match {
 		}, 600);
 		Input.SetButton("Fire1", false);
 		Frames(1);
-		print("Kill feed: " + string.Join(" | ", KillFeed(arena)));
 
 		FramesUntil(() => second.GetComponent<playerLife>().isAlive, 6 * 60);
 		Frames(1);
@@ -49,6 +48,7 @@ public static class Match {
 			var life = player.GetComponent<playerLife>();
 			print(player.GetComponent<SetupLocalPlayer>().playerName + ": health " + life.currenthealth + " at " + player.transform.position);
 		}
+		print("Kill feed: " + string.Join(" | ", KillFeed(arena)));
 	}
 
 	/// <summary>The texts of the kill notices shown, without their colour tags.</summary>
