@@ -198,11 +198,14 @@ public class InventoryTests : SceneTest {
 		Assert.Empty(Engine.Errors);
 	}
 
-	[Fact]
-	public void ArenaSpawnerRefillsOnceItsItemIsTaken() {
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void ArenaSpawnerRefillsOnceItsItemIsTaken(bool waveRespawn) {
 		GameObject[] it = Items(0);
-		Transform spot = arena.weaponSpawner.GetComponent<ItemSpawner>().spawnLocation;
-		arena.weaponSpawner.GetComponent<ItemSpawner>().respawnTime = 1;
+		var spawner = arena.weaponSpawner.GetComponent<ItemSpawner>();
+		Transform spot = spawner.spawnLocation;
+		(spawner.respawnTime, spawner.waveRespawn) = (1, waveRespawn);
 		Assert.True(it[0].GetComponent<Rigidbody>().isKinematic);
 		Assert.Equal(spot.position, it[0].transform.position);
 		Frames(70); // waiting to be taken: no new one
@@ -236,7 +239,7 @@ public class InventoryTests : SceneTest {
 		Transform wave = Spawner(true), pickup = Spawner(false);
 		Frames(75);
 		Assert.Equal((1, 1), (wave.childCount, pickup.childCount));
-		wave.GetChild(0).SetParent(null); // taken
+		Object.Destroy(wave.GetChild(0).gameObject);
 		Object.Destroy(pickup.GetChild(0).gameObject);
 		Frames(53); // t = 2.13: the wave's second beat is past
 		Assert.Equal((1, 0), (wave.childCount, pickup.childCount));
