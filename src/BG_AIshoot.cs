@@ -69,10 +69,10 @@ public class BG_AIshoot : NetworkBehaviour {
 	int nextFlash;
 	// Use this for initialization
 	void Start () {
-		cooldownProgress=cooldown;
 		currentBloom = baseCOF;
 		// Converts rounds per minute into seconds per shot. For example, 600 rpm gives 0.1 s.
 		cooldown = 60f/rateOfFire;
+		cooldownProgress=cooldown;
 		buildMuzzleFlashes();
 		
 	}
@@ -123,6 +123,8 @@ public class BG_AIshoot : NetworkBehaviour {
 	/// </summary>
 	public void shoot(){
 		if (readyToFire) {
+			// Each shoot call starts or goes on with a burst, so the lock from the last burst ends here.
+			disconnect = false;
 			heat += heatPerShot;
 			readyToFire = false;
 			doMuzzleFlash();

@@ -75,8 +75,9 @@ public class BG_FoeBot : NetworkBehaviour {
 		if (Time.deltaTime > 1e-5f)
 			velocity = smoothDeltaPosition / Time.deltaTime;
 		
-		// Idle when barely moving or within the agent radius of the destination.
-		bool shouldMove = velocity.magnitude > 0.5f && agent.remainingDistance > agent.radius;
+		// Idle when barely moving or within the agent radius of the destination. A client's agent is
+		// off, and an agent that is off can't be asked how far it has to go.
+		bool shouldMove = velocity.magnitude > 0.5f && (!agent.enabled || agent.remainingDistance > agent.radius);
 		
 		// Update animation parameters
 		anim.SetBool("idle", !shouldMove);

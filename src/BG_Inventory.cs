@@ -271,7 +271,7 @@ public class BG_Inventory : NetworkBehaviour
 		}
 
 		GameObject item = ClientScene.FindLocalObject(myNetID);  //just grab the corresponding item on our end
-		GameObject p = item;
+		GameObject p = gameObject;  // the player that dropped it
 		item.transform.SetParent(null);
 		item.GetComponentInChildren<BG_Item_Pickup>().stored = false;
 		item.GetComponentInChildren<BG_Item_Pickup>().ownerInID = NetworkInstanceId.Invalid;
@@ -492,6 +492,10 @@ public class BG_Inventory : NetworkBehaviour
 	#region shitty hack
 	//lazily adjust the item in our off hand, and if there is nothing in our right hand then we swap with this in our off hand. Here is where I need to change the animations.
 	void HACKplaceLeftHand(){
+		if(items[rightHandInvSlot]==null){  // nothing in the right hand to place: the off hand item, if any, goes back to it
+			HACKunPlaceLeftHand();
+			return;
+		}
 		int specify = -1;
 		if(leftHandInvSlot>=0){
 			Debug.Log ("There was something in the left hand at slot "+leftHandInvSlot);
@@ -529,6 +533,7 @@ public class BG_Inventory : NetworkBehaviour
 			leftHandInvSlot = -1;
 		}
 		refreshSelectedItem();
+		CmdSyncHeld(rightHandInvSlot,leftHandInvSlot); // network sync
 	}
 
 	//used for our current botched block pickup storage function

@@ -78,9 +78,9 @@ public class BG_ProjectileWeapon : NetworkBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		cooldownProgress = cooldown;
 		currentBloom = baseCOF;
 		cooldown = 60f/rateOfFire;
+		cooldownProgress = cooldown;
 		buildMuzzleFlashes();
 	}
 

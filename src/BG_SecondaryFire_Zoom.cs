@@ -11,9 +11,7 @@ public class BG_SecondaryFire_Zoom : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if(zoomin){
-			zoom();
-		}
+		zoom();
 		zoomin = false;
 
 	}

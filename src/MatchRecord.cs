@@ -34,13 +34,15 @@ public class MatchRecord : NetworkBehaviour {
 	}
 
 	/// <summary>
-	/// A player is only listed when its myPlayerIndex equals its position in the found array. Then
-	/// players[n] can be reached by player index, and any player that does not match is left out.
+	/// The found players are put in order of myPlayerIndex, and a player is only listed when its index
+	/// equals its position there. Then players[n] can be reached by player index, and any player that
+	/// does not match is left out.
 	/// </summary>
 	public void setupIndexedListOfPlayers () {
 		players.Clear();
 		Debug.Log("Setting up player list");
 		GameObject[] playerList = GameObject.FindGameObjectsWithTag("Player");
+		System.Array.Sort(playerList, (x, y) => x.GetComponent<SetupLocalPlayer>().myPlayerIndex.CompareTo(y.GetComponent<SetupLocalPlayer>().myPlayerIndex));
 		for (int i = 0; i < playerList.Length; i++)
         {
 			if (playerList[i].GetComponent<SetupLocalPlayer>().myPlayerIndex == i)
@@ -83,10 +85,10 @@ public class MatchRecord : NetworkBehaviour {
 			killBoardTable.DataSource.Add( myrow );
 			
 		}
-		// Sorted by kills in ascending order, so the player with the fewest kills comes first.
+		// Sorted by kills in descending order, so the player with the most kills comes first.
 		killBoardTable.DataSource.Sort( 
 			(x, y) => {
-						return x.Cell02.CompareTo(y.Cell02);
+						return y.Cell02.CompareTo(x.Cell02);
 							}
 		);
 		Debug.Log("Finished setting up for all " + players.Count);

@@ -19,7 +19,7 @@ public class NetworkLobbyHook : LobbyHook
 		Debug.Log("Lobby hook");
 		localPlayer.playerName = lobby.playerName;
 		localPlayer.playerColor = lobby.playerColor;
-		// The index copied here is what MatchRecord later matches against the tag search order.
+		// The index copied here is what MatchRecord later lists the players by.
 		localPlayer.myPlayerIndex = lobby.playerIndex;
 		// The armour indexes are SyncVars on the game player, so the values set here on the server
 		// reach the clients.

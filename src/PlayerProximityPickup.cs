@@ -25,9 +25,9 @@ public class PlayerProximityPickup : MonoBehaviour {
 			{
 				Debug.Log("Pickup a " + gameObject.name);
 				BroadcastMessage("PickMeUpInside", hitColliders[i].gameObject);
-				// Destroy takes effect after the frame, so the loop goes on, and further players
-				// in range in the same frame can get the message too.
+				// Destroy takes effect after the frame, so the loop stops here: one player gets it.
 				Destroy(this.gameObject);
+				break;
 			}
 		}
 	}

@@ -37,11 +37,11 @@ public class ShootWhenClickNonNetwork : MonoBehaviour {
 	public GameObject glowProp;
 	public GameObject muzzleFlash;
 	void Start () {
-		cooldownProgress = cooldown;
 		currentBloom = baseCOF;
 		// rateOfFire is in rounds per minute, e.g. 600 gives 0.1 seconds between shots. A value of
 		// 0 makes the cooldown infinite, so the weapon never becomes ready.
 		cooldown = 60f/rateOfFire;
+		cooldownProgress = cooldown;
 	}
 	
 	// Update is called once per frame

@@ -30,9 +30,9 @@ public class playerLife : NetworkBehaviour {
 	// Update is called once per frame
 	void Update () {
 		Debug.DrawRay(transform.position, GetComponent<CharacterController>().velocity,Color.yellow);
-		// Holding End deals 5 self-damage per frame on the local player.
+		// Holding End deals 5 self-damage per frame on the local player, through the server.
 		if(Input.GetKey(KeyCode.End) && isLocalPlayer) {
-			TakeDamage(5,GetComponent<SetupLocalPlayer>().myPlayerIndex);
+			CmdTakeDamage(5,GetComponent<SetupLocalPlayer>().myPlayerIndex);
 		}
 		if(respawning) {
 			respawnCountDown-=Time.deltaTime;
@@ -65,6 +65,10 @@ public class playerLife : NetworkBehaviour {
 			RpcPlayerKill (source);
 		
 		}
+	}
+	[Command]
+	void CmdTakeDamage(float damage, int source) {
+		TakeDamage(damage, source);
 	}
 	/// <summary>
 	/// The cap is startingHealth times overhealFac, e.g. 100 × 1.5 = 150. At 140, a heal of 20

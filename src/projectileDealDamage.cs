@@ -21,6 +21,9 @@ public class projectileDealDamage : NetworkBehaviour {
 	
 	}
 	void OnCollisionEnter(Collision hit) {
+		// Only the server deals damage; the health it changes reaches the clients.
+		if(!NetworkServer.active)
+			return;
 		// Direct damage goes to the first match only: playerLife, then BG_Stats, then targetDummy.
 		if(hit.gameObject.GetComponent<playerLife>()) 
 		{

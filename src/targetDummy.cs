@@ -41,10 +41,11 @@ public class targetDummy : NetworkBehaviour {
         }
 
         // This is idle time beyond the point the gun could fire again. With cooldown 0.5 and
-        // timeUntilBored 2, retargeting happens 2.5 s after the last shot.
+        // timeUntilBored 2, retargeting happens 2.5 s after the last shot, then every 2 s after that.
         if (!canSeeTarget && mygun.cooldownProgress - mygun.cooldown > timeUntilBored)
         {
             NewTarget();
+            mygun.cooldownProgress = mygun.cooldown;
         }
         // Reset is what reactivates the object.
         if (!isAlive) { gameObject.SetActive(false); }

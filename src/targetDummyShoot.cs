@@ -57,10 +57,10 @@ public class targetDummyShoot : MonoBehaviour {
     public float firingIntervalProgress;
 
     void Start () {
-        cooldownProgress = cooldown;
         currentBloom = baseCOF;
         // Example: rateOfFire 600 rounds per minute gives cooldown 0.1 s.
         cooldown = 60.0f / rateOfFire;
+        cooldownProgress = cooldown;
 	}
 	
 	// Update is called once per frame
@@ -187,7 +187,6 @@ public class targetDummyShoot : MonoBehaviour {
     {
         Debug.DrawRay(spawnPosition.transform.position, spawnPosition.transform.forward * 100, Color.red);
 
-        RaycastHit hit;
         // Only a Player-tagged collider within 50 units straight ahead counts. The first collider
         // hit hides anything behind it.
         if (Physics.Raycast(spawnPosition.transform.position, spawnPosition.transform.forward, out hit, 50))

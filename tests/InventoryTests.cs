@@ -133,6 +133,8 @@ public class InventoryTests : SceneTest {
 	public void FireGoesToTheRightItemAndFire2ToTheOffHand() {
 		GameObject[] it = Items(1);
 		Probe a = it[0].AddComponent<Probe>(), b = it[1].AddComponent<Probe>();
+		Press(KeyCode.Q); // nothing in hand to place
+		Assert.Equal(-1, inv.leftHandInvSlot);
 		Press("Fire1");
 		Assert.Equal("", a.got + b.got);
 		Press("ItemPickup");

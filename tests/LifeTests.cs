@@ -161,7 +161,31 @@ public class LifeTests : SceneTest {
 		r.PlayerKilled(2, 0);
 		r.PlayerKilled(2, 1);
 		r.PlayerKilled(1, -1);
-		Assert.Equal(new[] { "Green 0 3 0", "Blue 1 2 0.5", "Red 2 0 0" }, Match.Scoreboard(a));
+		Assert.Equal(new[] { "Red 2 0 0", "Blue 1 2 0.5", "Green 0 3 0" }, Match.Scoreboard(a));
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void PlayersAreListedByTheirLobbyIndexWhateverTheSceneOrder() {
+		Arena a = Arena.Build(("Red", Color.red), ("Blue", Color.blue));
+		a.players[0].GetComponent<SetupLocalPlayer>().myPlayerIndex = 1;
+		a.players[1].GetComponent<SetupLocalPlayer>().myPlayerIndex = 0;
+		Frames(1);
+		Assert.Equal(new[] { a.players[1], a.players[0] }, a.matchRecord.players);
+	}
+
+	[Fact]
+	public void AScoreboardShownAtLoadFindsItsRecordOnStart() {
+		GameObject master = Make("MasterControl"), board = Make("KillBoardTable");
+		Engine.Load(() => {
+			master.tag = "MasterControl";
+			master.AddComponent<MatchRecord>();
+			board.AddComponent<KillBoardTable>();
+		});
+		Frames(1);
+		board.SetActive(false);
+		board.SetActive(true);
+		Assert.Same(master.GetComponent<MatchRecord>(), board.GetComponent<KillBoardTable>().records);
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -182,7 +206,7 @@ public class LifeTests : SceneTest {
 		a.killBoard.SetActive(false);
 		a.players[1].GetComponent<SetupLocalPlayer>().kills = 3;
 		a.killBoard.SetActive(true);
-		Assert.Equal(new[] { "Red 1 0 0", "Blue 3 1 3" }, Match.Scoreboard(a));
+		Assert.Equal(new[] { "Blue 3 1 3", "Red 1 0 0" }, Match.Scoreboard(a));
 		Assert.Equal(Color.red, row.Cell02Text.color);
 		Assert.Equal(Color.green, row.Cell02Text.canvasRenderer.GetColor());
 		Frames(30);
@@ -190,7 +214,7 @@ public class LifeTests : SceneTest {
 		Frames(40);
 		Assert.Equal(Color.blue, row.Cell02Text.canvasRenderer.GetColor());
 		string log = Logged(() => { row.CellClicked("Cell02"); row.CellClicked("X"); });
-		Assert.Equal("clicked row 0, cell Cell02\ncell value: 1\nclicked row 0, cell X\ncell value: <unknown cell>\n", log);
+		Assert.Equal("clicked row 0, cell Cell02\ncell value: 3\nclicked row 0, cell X\ncell value: <unknown cell>\n", log);
 		Assert.Empty(Engine.Errors);
 	}
 

@@ -201,7 +201,7 @@ public class MovementTests : SceneTest {
 		Assert.Equal(-1, Object.FindObjectsOfType<projectileDealDamage>()[0].parentIndex);
 		Assert.True(gun.currentBloom > 0);
 		Assert.NotEqual(Color.black, gun.GetComponent<Renderer>().material.GetColor("_EmissionColor"));
-		Frames(20);
+		Frames(15);
 		Assert.Equal(3, Shots());
 		Frames(10);
 		Assert.True(Shots() > 3);
@@ -214,6 +214,7 @@ public class MovementTests : SceneTest {
 		Assert.Equal(shots, Shots());
 		Assert.True(Faces(0));
 		Assert.True(Match.FramesUntil(() => Faces(1), 300));
+		Assert.False(Match.FramesUntil(() => !Faces(1), 30));	// bored again only after timeUntilBored
 		Assert.Empty(Engine.Errors);
 	}
 

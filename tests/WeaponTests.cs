@@ -158,6 +158,12 @@ public class WeaponTests : SceneTest {
 		Assert.Equal(Color.white, shots[0].GetComponentInChildren<Light>().color);
 		Run(20);
 		Assert.Equal(30, stats.currentHealth);
+		(ai.burstCount, ai.burstDelay, ai.forceSalvo) = (2, 0.1f, true);
+		for (int burst = 0; burst < 2; burst++) {	// each shoot message starts a burst that fires itself out
+			bot.BroadcastMessage("shoot");
+			Run(30);
+		}
+		Assert.Equal(6, shots.Count);
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -223,6 +229,10 @@ public class WeaponTests : SceneTest {
 		Assert.Equal(100, arena.players[0].GetComponent<playerLife>().currenthealth);
 		Assert.Equal(40, stats.currentHealth);
 		Assert.Empty(both.GetComponent<AudioSource>().played);
+		UnityEngine.Networking.NetworkServer.active = false;	// a client's copy of the shot deals no damage
+		Fire(new Vector3(20, 1, 1), 0);
+		Frames(20);
+		Assert.Equal(40, stats.currentHealth);
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -254,6 +264,9 @@ public class WeaponTests : SceneTest {
 		Input.SetButton("Fire2", true);
 		Frames(2);
 		Assert.Equal(30, Camera.main.fieldOfView);
+		Input.SetButton("Fire2", false);
+		Frames(2);
+		Assert.Equal(60, Camera.main.fieldOfView);
 		Assert.Empty(Engine.Errors);
 	}
 }

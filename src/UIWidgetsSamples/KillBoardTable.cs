@@ -35,7 +35,9 @@ namespace UIWidgetsSamples
 
         private void OnEnable() // when scoreboardTunure is enabled!
         {
-            records.setupScoreTable();
+            // A board shown when the scene loads is enabled before Start has found its record.
+            if (records != null)
+                records.setupScoreTable();
         }
 
         protected override void SetData(KillBoardTableRowComponent component, KillBoardTableRow item)
