@@ -57,10 +57,10 @@ public class NetworkAnimTest : NetworkBehaviour
 			animator.SetBool("Sprint",false);
         }
 
-		// Forward is fed from the Horizontal axis and Strafe from the Vertical axis, each doubled,
+		// Forward is fed from the Vertical axis and Strafe from the Horizontal axis, each doubled,
 		// so a full axis of 1 gives 2.
-		animator.SetFloat("Forward", y * 2);
-		animator.SetFloat("Strafe", x * 2);
+		animator.SetFloat("Forward", x * 2);
+		animator.SetFloat("Strafe", y * 2);
 		if (Input.GetKey("space"))
 		{
 			animator.SetBool("Pistol",true);

@@ -33,8 +33,8 @@ public class animatorTester : MonoBehaviour {
 			animator.SetBool("Sprint", false);
 		}
 		// Axes run from -1 to 1, so these parameters run from -2 to 2.
-		animator.SetFloat("Forward", strafeVz*2);
-		animator.SetFloat("Strafe", forwardVz*2);
+		animator.SetFloat("Forward", forwardVz*2);
+		animator.SetFloat("Strafe", strafeVz*2);
 		//debug test
 		if(Input.GetKey("space")) {
 			Debug.Log ("PistolAim");

@@ -230,7 +230,7 @@ public class MovementTests : SceneTest {
 		Frames(2);
 		var anim = a.players[0].GetComponent<Animator>();
 		foreach (Animator an in new[] { anim, tester })
-			Assert.True(!an.GetBool("Idle") && an.GetBool("Sprint") && an.GetBool("Pistol") && an.GetFloat("Forward") == 1 && an.GetFloat("Strafe") == 0.1f);
+			Assert.True(!an.GetBool("Idle") && an.GetBool("Sprint") && an.GetBool("Pistol") && an.GetFloat("Forward") == 0.1f && an.GetFloat("Strafe") == 1);
 		Assert.True(anim.GetBool("grounded") && !anim.GetBool("Dead"));
 		Input.SetAxis("Horizontal", 0.09f);
 		Input.SetButton("Jump", true);
