@@ -46,11 +46,10 @@ public class moveOverTime : MonoBehaviour {
 		// 2 seconds.
 		if(pingPongXPos) {
 			transform.position = new Vector3(initialPosition.x+Mathf.Sin(Time.time*secondsXPP)*moveX,initialPosition.y+Mathf.Sin(Time.time*secondsYPP)*moveY, initialPosition.z+Mathf.Sin(Time.time*secondsZPP)*moveZ);
-			transform.Rotate(new Vector3(rotateX*Time.deltaTime,rotateY*Time.deltaTime,rotateZ*Time.deltaTime));
 		} else {
 			transform.Translate(moveX*Time.deltaTime,moveY*Time.deltaTime,moveZ*Time.deltaTime,Space.Self);
-			transform.Rotate(new Vector3(rotateX*Time.deltaTime,rotateY*Time.deltaTime,rotateZ*Time.deltaTime));
 		}
+		transform.Rotate(new Vector3(rotateX*Time.deltaTime,rotateY*Time.deltaTime,rotateZ*Time.deltaTime));
 	}
 
 	float nothing(string axis) {
