@@ -19,14 +19,6 @@ public class LifeTests : SceneTest {
 	static bool[] On(GameObject p) => new[] { p.GetComponent<FirstPersonController>().enabled, p.GetComponentInChildren<ReflectionProbe>().enabled,
 		p.GetComponentInChildren<Camera>().enabled, p.GetComponentInChildren<AudioListener>().enabled, p.GetComponent<CharacterController>().enabled, p.GetComponent<Animator>().enabled };
 
-	static string Logged(System.Action act) {
-		var old = System.Console.Out;
-		var w = new System.IO.StringWriter();
-		System.Console.SetOut(w);
-		try { act(); } finally { System.Console.SetOut(old); }
-		return w.ToString();
-	}
-
 	[Fact]
 	public void StartUpTurnsOnTheLocalPlayerAloneAndDressesAndColoursEveryPlayer() {
 		Arena a = Two();

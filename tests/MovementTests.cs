@@ -9,13 +9,6 @@ public class MovementTests : SceneTest {
 	static Arena Two() => Arena.Build(("Red", Color.red), ("Blue", Color.blue));
 	static int Shots() => Object.FindObjectsOfType<projectileDealDamage>().Length;
 	static void Wall(Vector3 at, Vector3 size) => Make("Wall", null, at).AddComponent<BoxCollider>().size = size;
-	static string Logged(System.Action act) {
-		var (old, log) = (System.Console.Out, new System.IO.StringWriter());
-		System.Console.SetOut(log);
-		act();
-		System.Console.SetOut(old);
-		return log.ToString();
-	}
 
 	[Fact]
 	public void JumpFliesUntilFlyTimeRunsOut() {

@@ -11,5 +11,13 @@ public abstract class SceneTest {
 	}
 
 	protected static void Frames(int count) => Match.Frames(count);
+	// What the scripts print while act runs.
+	protected static string Logged(System.Action act) {
+		var old = System.Console.Out;
+		var w = new System.IO.StringWriter();
+		System.Console.SetOut(w);
+		try { act(); } finally { System.Console.SetOut(old); }
+		return w.ToString();
+	}
 	protected static GameObject Make(string name, GameObject parent = null, Vector3 localPosition = default) => Arena.Make(name, parent, localPosition);
 }
