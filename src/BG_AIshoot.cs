@@ -150,7 +150,7 @@ public class BG_AIshoot : NetworkBehaviour {
 		}
 	}
 	void applyRecoil(){
-		transform.gameObject.transform.Rotate(0f, 0f, 0f);
+		transform.Rotate(0f, 0f, 0f);
 	}
 	void applyBloom(){
 		// Each shot adds random bloom in bloomMin..bloomMax, capped at maxCOF.
@@ -170,7 +170,7 @@ public class BG_AIshoot : NetworkBehaviour {
 		flashArray[nextFlash].transform.rotation = salvoTube ().rotation;
 		// The flash is flipped 180 degrees about X relative to the tube.
 		flashArray[nextFlash].transform.Rotate (180, 0, 0);
-		flashArray[nextFlash].GetComponent<ParticleSystem>().Play ();;
+		flashArray[nextFlash].GetComponent<ParticleSystem>().Play ();
 		nextFlash ++;
 		if (nextFlash == flashArray.Length){
 			nextFlash =0;
@@ -240,8 +240,7 @@ public class BG_AIshoot : NetworkBehaviour {
 
 	public override bool OnSerialize (NetworkWriter writer, bool forceAll)
 	{
-		bool dummy = new bool ();
-		return dummy;
+		return false;
 	}
 	public override void OnDeserialize (NetworkReader reader, bool initialState)
 	{

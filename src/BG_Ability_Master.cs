@@ -18,8 +18,7 @@ public class BG_Ability_Master : MonoBehaviour {
 	/// child ability receives it.
 	/// </summary>
 	public void actuate(bool turnOn, bool isLocalPlayer) {
-		bool[] temp = new bool[]{turnOn, isLocalPlayer};
-		BroadcastMessage("abilityGo", temp);
+		BroadcastMessage("abilityGo", new bool[]{turnOn, isLocalPlayer});
 		Debug.Log("Master ability set " + turnOn);
 	}
 }

@@ -180,7 +180,7 @@ public class BG_Inventory : NetworkBehaviour
 				if(newItem.GetComponentsInChildren<BoxCollider>()!=null){
 					BoxCollider[] specs = newItem.GetComponentsInChildren<BoxCollider>();
 					Debug.Log (specs.Length);
-					for(int j=0; j<specs	.Length; j++){
+					for(int j=0; j<specs.Length; j++){
 						Debug.Log(j);
 						specs[j].enabled = false;
 					}
@@ -245,7 +245,7 @@ public class BG_Inventory : NetworkBehaviour
 			if(items[rightHandInvSlot].GetComponentsInChildren<BoxCollider>()!=null){
 				BoxCollider[] specs = items[rightHandInvSlot].GetComponentsInChildren<BoxCollider>();
 				Debug.Log (specs.Length);
-				for(int j=0; j<specs	.Length; j++){
+				for(int j=0; j<specs.Length; j++){
 					specs[j].enabled = true;
 				}
 			}
@@ -271,24 +271,23 @@ public class BG_Inventory : NetworkBehaviour
 		}
 
 		GameObject item = ClientScene.FindLocalObject(myNetID);  //just grab the corresponding item on our end
-		GameObject p = gameObject;  // the player that dropped it
 		item.transform.SetParent(null);
 		item.GetComponentInChildren<BG_Item_Pickup>().stored = false;
 		item.GetComponentInChildren<BG_Item_Pickup>().ownerInID = NetworkInstanceId.Invalid;
 		
 		item.GetComponent<Rigidbody>().isKinematic = false;
 		
-		item.transform.position = p.transform.forward+p.transform.position;
+		item.transform.position = transform.forward+transform.position;  // in front of the player that dropped it
 		item.GetComponent<BG_Item_Pickup>().stored = false;
 		if(item.GetComponentsInChildren<BoxCollider>()!=null){
 			BoxCollider[] specs = item.GetComponentsInChildren<BoxCollider>();
 			Debug.Log (specs.Length);
-			for(int j=0; j<specs	.Length; j++){
+			for(int j=0; j<specs.Length; j++){
 				
 				specs[j].enabled = true;
 			}
 		}
-		item.GetComponent<Rigidbody>().velocity = p.transform.forward*10;
+		item.GetComponent<Rigidbody>().velocity = transform.forward*10;
 		item.GetComponent<Rigidbody>().angularVelocity = new Vector3(Random.Range (0,250),Random.Range (0,25),Random.Range (0,25));
 
 		for( int j=0; j<items.Length; j++ ){

@@ -49,7 +49,7 @@ public class BG_MasterCanvas_ItemMonitor : MonoBehaviour {
 		if(sinister){
 			if(player.GetComponent<BG_Inventory>().leftHandInvSlot >= 0){
 		
-				nameReadout.text = (inventory.getItem(sinister)).name;
+				nameReadout.text = inventory.getItem(sinister).name;
 				bar.Value =  (int)(inventory.getItem(sinister).GetComponent<BG_ProjectileWeapon>().heatPercent() * 100);
 			}else{
 				disableReadout();
@@ -61,7 +61,7 @@ public class BG_MasterCanvas_ItemMonitor : MonoBehaviour {
 			}else{
 				if(player.GetComponent<BG_Inventory>().items[player.GetComponent<BG_Inventory>().rightHandInvSlot] != null){
 					
-					nameReadout.text = (inventory.getItem(sinister)).name;
+					nameReadout.text = inventory.getItem(sinister).name;
 					bar.Value =  (int)(inventory.getItem(sinister).GetComponent<BG_ProjectileWeapon>().heatPercent() * 100);
 				}else{
 					disableReadout();

@@ -101,9 +101,9 @@ public class BG_Stats : NetworkBehaviour {
         if (currentHealth > currentMax) { return; } //no more healing over limit
         if (currentHealth + amount > currentMax)
         {
-            currentHealth = maximumHealth * overhealFac;
+            currentHealth = currentMax;
         }
-        else if (maximumHealth * overhealFac > currentHealth)
+        else if (currentMax > currentHealth)
         {
             currentHealth += amount;
         }

@@ -66,7 +66,7 @@ public class MatchRecord : NetworkBehaviour {
 			SetupLocalPlayer myPlayer = players[i].GetComponent<SetupLocalPlayer>();
 
 			KillBoardTableRow myrow = new KillBoardTableRow();
-			myrow.Cell01 = "<color=#" + ColorUtility.ToHtmlStringRGBA(myPlayer.GetComponent<SetupLocalPlayer>().playerColor) + ">" + myPlayer.GetComponent<SetupLocalPlayer>().playerName + "</color>";
+			myrow.Cell01 = "<color=#" + ColorUtility.ToHtmlStringRGBA(myPlayer.playerColor) + ">" + myPlayer.playerName + "</color>";
 			myrow.Cell02 = myPlayer.kills;
 			myrow.Cell03 = myPlayer.deaths;
 			
@@ -76,9 +76,9 @@ public class MatchRecord : NetworkBehaviour {
 			{
 				Debug.Log(myPlayer.deaths / myPlayer.kills);
 				Debug.Log(myPlayer.kills / myPlayer.deaths);
-				// Float casts keep the fraction: 3 kills and 2 deaths give 1.5, where integer
+				// The float cast keeps the fraction: 3 kills and 2 deaths give 1.5, where integer
 				// division would give 1.
-				myrow.Cell04 = (float)myPlayer.kills / (float)myPlayer.deaths;
+				myrow.Cell04 = (float)myPlayer.kills / myPlayer.deaths;
 				Debug.Log(myrow.Cell04);
 			}
 

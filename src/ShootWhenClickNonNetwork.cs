@@ -129,7 +129,7 @@ public class ShootWhenClickNonNetwork : MonoBehaviour {
 	}
 
 	void doMuzzleFlash() {
-		GameObject newMuzzleFlash = Instantiate (muzzleFlash as GameObject, salvoTube().position, Quaternion.identity) as GameObject;
+		GameObject newMuzzleFlash = Instantiate (muzzleFlash, salvoTube().position, Quaternion.identity) as GameObject;
 		newMuzzleFlash.transform.rotation = Camera.main.transform.rotation;
 		newMuzzleFlash.transform.Rotate(180,0,0);
 		newMuzzleFlash.transform.localScale = new Vector3(.6f,.6f,.6f);
@@ -151,7 +151,7 @@ public class ShootWhenClickNonNetwork : MonoBehaviour {
 		}
 	}
 	void FireBoolet(GameObject projectile,Transform tube, Quaternion rotation,float speed, float damage, float splashDamage,float splashRadius) {
-		GameObject spawnedObject = Instantiate (projectile as GameObject, salvoTube().position,rotation) as GameObject;
+		GameObject spawnedObject = Instantiate (projectile, salvoTube().position,rotation) as GameObject;
 		// The velocity below follows this fresh spread sample.
 		spawnedObject.transform.rotation = randomInaccuratePosition();
 		spawnedObject.GetComponent<Rigidbody>().velocity = spawnedObject.transform.forward*speed;

@@ -81,8 +81,8 @@ public class playerLife : NetworkBehaviour {
 			return;
 
 		if(currenthealth+amount > maxHealth)
-			currenthealth = startingHealth*overhealFac;
-		else if(startingHealth*overhealFac>currenthealth)
+			currenthealth = maxHealth;
+		else if(maxHealth>currenthealth)
 			currenthealth += amount;
 	}
 

@@ -26,8 +26,7 @@ public class raveField : MonoBehaviour {
 
     void spawnRave()
     {
-        GameObject go;
-        go = Instantiate(effectsArray[Random.Range(0, effectsArray.Length)], transform.position + randomPointInSpawnArea(), Quaternion.identity) as GameObject;
+        GameObject go = Instantiate(effectsArray[Random.Range(0, effectsArray.Length)], transform.position + randomPointInSpawnArea(), Quaternion.identity) as GameObject;
         // Aiming at a second random point makes paths cross the field instead of all heading one
         // way.
         go.transform.LookAt(gameObject.transform.position + randomPointInSpawnArea());

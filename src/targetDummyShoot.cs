@@ -94,15 +94,13 @@ public class targetDummyShoot : MonoBehaviour {
         {
             doMuzzleFlash();
             //instatiate projectile at bullet spawn
-            GameObject bullet;
-            bullet = Instantiate(projectile, spawnPosition.transform.position, Quaternion.identity) as GameObject;
+            GameObject bullet = Instantiate(projectile, spawnPosition.transform.position, Quaternion.identity) as GameObject;
 
             //rotate projectile to face forwards relative to gun
             bullet.transform.rotation = randomInaccuratePosition();
 
             //add velocity
-            Rigidbody riggy;
-            riggy = bullet.GetComponent<Rigidbody>();
+            Rigidbody riggy = bullet.GetComponent<Rigidbody>();
             riggy.AddForce(bullet.transform.forward * speed);
 
             //if projectile is affect by gravity
@@ -150,9 +148,8 @@ public class targetDummyShoot : MonoBehaviour {
     Quaternion randomInaccuratePosition(){
         // Euler angles are degrees, so pitch and yaw vary by up to ±currentBloom degrees and roll
         // by 0 to 1 degree.
-        Quaternion rand = Quaternion.Euler(spawnPosition.transform.rotation.eulerAngles + 
-                                           new Vector3(Random.Range(-currentBloom,currentBloom) , Random.Range(-currentBloom, currentBloom) , Random.Range(0f, 1f)));
-        return rand;
+        return Quaternion.Euler(spawnPosition.transform.rotation.eulerAngles + 
+                                new Vector3(Random.Range(-currentBloom,currentBloom) , Random.Range(-currentBloom, currentBloom) , Random.Range(0f, 1f)));
     }
 
     void applyRecoil()
@@ -174,8 +171,7 @@ public class targetDummyShoot : MonoBehaviour {
 
     void doMuzzleFlash()
     {
-        GameObject flash;
-        flash = Instantiate(muzzleFlash, spawnPosition.transform.position, Quaternion.identity) as GameObject;
+        GameObject flash = Instantiate(muzzleFlash, spawnPosition.transform.position, Quaternion.identity) as GameObject;
         flash.transform.rotation = spawnPosition.transform.rotation;
         flash.transform.Rotate(180, 0, 0);
         flash.transform.localScale = new Vector3(0.6f, 0.6f, 0.6f);
