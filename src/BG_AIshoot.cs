@@ -181,21 +181,21 @@ public class BG_AIshoot : NetworkBehaviour {
 	/// Spread angles are in degrees of bloom. Roll gets a small random 0..1 offset.
 	/// </summary>
 	Quaternion randomInaccuratePosition(){
-		Quaternion qt;
+		Quaternion newDirection;
 		if (fireToCamPoint){
 			if (normalDistShots){
 				// Normal distribution clusters shots near the centre. The else branch spreads them
 				// uniformly across ±bloom.
 				Vector2 v = BMTrandV2();
-				qt = Quaternion.Euler(transform.rotation.eulerAngles + new Vector3(v.x * currentBloom, v.y * currentBloom, Random.Range( 0f, 1f)));
+				newDirection = Quaternion.Euler(transform.rotation.eulerAngles + new Vector3(v.x * currentBloom, v.y * currentBloom, Random.Range( 0f, 1f)));
 			}else{
-				qt = Quaternion.Euler(transform.rotation.eulerAngles + new Vector3(Random.Range(-currentBloom, currentBloom),Random.Range(-currentBloom, currentBloom), Random.Range( 0f, 1f)));
+				newDirection = Quaternion.Euler(transform.rotation.eulerAngles + new Vector3(Random.Range(-currentBloom, currentBloom),Random.Range(-currentBloom, currentBloom), Random.Range( 0f, 1f)));
 			}
 		}else{
 			// Without fireToCamPoint, aim follows the current tube rather than this transform.
-			qt = Quaternion.Euler(salvoTube().transform.rotation.eulerAngles + new Vector3(Random.Range(-currentBloom, currentBloom),Random.Range(-currentBloom, currentBloom), Random.Range( 0f, 1f)));
+			newDirection = Quaternion.Euler(salvoTube().transform.rotation.eulerAngles + new Vector3(Random.Range(-currentBloom, currentBloom),Random.Range(-currentBloom, currentBloom), Random.Range( 0f, 1f)));
 		}
-		return qt;
+		return newDirection;
 	}
 
 	//Box-Muller transform to make the bell curve

@@ -44,14 +44,14 @@ public class BG_DressUp_UI : MonoBehaviour {
 	/// Expects six indices in the order helmets, cuirass, hips, greaves, wings, vambraces. Each
 	/// must be in range for its array. Nothing is saved to PlayerPrefs here.
 	/// </summary>
-	public void GameTimeSetup(int[] newIndicies){
-		Debug.Log (newIndicies [0]);
-		helmetsIndex = newIndicies [0]; 
-		cuirassIndex = newIndicies [1];
-		hipsIndex =  newIndicies [2]; 
-		greavesIndex =  newIndicies [3]; 
-		wingsIndex = newIndicies [4];
-		vambracesIndex =  newIndicies [5];
+	public void GameTimeSetup(int[] newIndices){
+		Debug.Log (newIndices [0]);
+		helmetsIndex = newIndices [0]; 
+		cuirassIndex = newIndices [1];
+		hipsIndex =  newIndices [2]; 
+		greavesIndex =  newIndices [3]; 
+		wingsIndex = newIndices [4];
+		vambracesIndex =  newIndices [5];
 
 		// Eight pieces, because greaves and vambraces each have a second array sharing one index.
 		// greaves2 and vambraces2 must be at least as long as their partners.

@@ -63,13 +63,13 @@ public class BG_Inventory : NetworkBehaviour
 					firePrimary();
 				}
 				if(Input.GetButton ("Fire2")){
-					fireSecoondary();
+					fireSecondary();
 				}
 				if(Input.GetButtonUp ("Fire1")){
 					firePrimaryUp();
 				}
 				if(Input.GetButtonUp ("Fire2")){
-					fireSecoondaryUp();
+					fireSecondaryUp();
 				}
 
 
@@ -459,7 +459,7 @@ public class BG_Inventory : NetworkBehaviour
 	}
 
 	// do something when the off hand or right hand is fired
-	void fireSecoondary(){
+	void fireSecondary(){
 		if(leftHandInvSlot>=0){
 			items[leftHandInvSlot].BroadcastMessage("PrimaryFire");
 		}else {
@@ -468,7 +468,7 @@ public class BG_Inventory : NetworkBehaviour
 	}
 
 	//same as above but release in case the item wants to do something then
-	void fireSecoondaryUp(){
+	void fireSecondaryUp(){
 		if(leftHandInvSlot>=0){
 			items[leftHandInvSlot].BroadcastMessage("PrimaryFireUp");
 		}else{
@@ -495,18 +495,18 @@ public class BG_Inventory : NetworkBehaviour
 			HACKunPlaceLeftHand();
 			return;
 		}
-		int specify = -1;
+		int oldLeftSlot = -1;
 		if(leftHandInvSlot>=0){
 			Debug.Log ("There was something in the left hand at slot "+leftHandInvSlot);
 			items[leftHandInvSlot].transform.SetParent(rightHand);   //attach it to the right hand
 			items[leftHandInvSlot].transform.position = rightHand.transform.position; //sync it
 			items[leftHandInvSlot].transform.rotation = rightHand.transform.rotation; //sync it
-			specify = leftHandInvSlot;
+			oldLeftSlot = leftHandInvSlot;
 		}
 		
 		leftHandInvSlot = rightHandInvSlot;
-		if(specify >= 0){
-			rightHandInvSlot = specify;
+		if(oldLeftSlot >= 0){
+			rightHandInvSlot = oldLeftSlot;
 			Debug.Log ("Right hand swapped to "+rightHandInvSlot);
 		}
 		

@@ -215,22 +215,22 @@ public class BG_ProjectileWeapon : NetworkBehaviour {
 
 	Quaternion randomInaccuratePosition(){
 	
-		Quaternion pliotRotation;
+		Quaternion newDirection;
 		if(fireToCamPoint){
 			
 			if(normalDistShots){
 				
 				Vector2 tempV = BMTrandV2();
-				pliotRotation = Quaternion.Euler(Camera.main.transform.rotation.eulerAngles + new Vector3((tempV.x * currentBloom), (tempV.y *currentBloom), Random.Range(0.0f, 1.0f)));
+				newDirection = Quaternion.Euler(Camera.main.transform.rotation.eulerAngles + new Vector3((tempV.x * currentBloom), (tempV.y *currentBloom), Random.Range(0.0f, 1.0f)));
 			}else{
-				pliotRotation = Quaternion.Euler(Camera.main.transform.rotation.eulerAngles + new Vector3(Random.Range(-currentBloom,currentBloom), Random.Range(-currentBloom,currentBloom), Random.Range(0.0f, 1.0f)));
+				newDirection = Quaternion.Euler(Camera.main.transform.rotation.eulerAngles + new Vector3(Random.Range(-currentBloom,currentBloom), Random.Range(-currentBloom,currentBloom), Random.Range(0.0f, 1.0f)));
 			}
 		}else{
-			pliotRotation = Quaternion.Euler(salvoTube().transform.rotation.eulerAngles + new Vector3(Random.Range(-currentBloom,currentBloom), Random.Range(-currentBloom,currentBloom), Random.Range(0.0f, 1.0f)));
+			newDirection = Quaternion.Euler(salvoTube().transform.rotation.eulerAngles + new Vector3(Random.Range(-currentBloom,currentBloom), Random.Range(-currentBloom,currentBloom), Random.Range(0.0f, 1.0f)));
 		}
 
 
-		return pliotRotation;
+		return newDirection;
 	}
 	
 

@@ -112,14 +112,14 @@ public class BG_Stats : NetworkBehaviour {
     [Command]
     public void CmdRespawn()
     {
-        GameObject[] SpawnPoints = GameObject.FindGameObjectsWithTag("SpawnPoint");
-        int randomSpawn = Random.Range(0, SpawnPoints.Length);
-        Debug.Log(randomSpawn + " point, and " + SpawnPoints.Length + " points");
-        gameObject.transform.position = SpawnPoints[randomSpawn].transform.position;
-        gameObject.transform.rotation = SpawnPoints[randomSpawn].transform.rotation;
+        GameObject[] spawnPoints = GameObject.FindGameObjectsWithTag("SpawnPoint");
+        int spawnIndex = Random.Range(0, spawnPoints.Length);
+        Debug.Log(spawnIndex + " point, and " + spawnPoints.Length + " points");
+        gameObject.transform.position = spawnPoints[spawnIndex].transform.position;
+        gameObject.transform.rotation = spawnPoints[spawnIndex].transform.rotation;
 
         isAlive = true;
-        RpcRespawn(SpawnPoints[randomSpawn]);
+        RpcRespawn(spawnPoints[spawnIndex]);
     }
 
     [ClientRpc]

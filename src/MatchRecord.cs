@@ -109,9 +109,9 @@ public class MatchRecord : NetworkBehaviour {
 			
 			if (GameObject.Find("Canvas").GetComponent<GUIButtonsAndStuff>())
             {
-				string colJson = ColorUtility.ToHtmlStringRGBA(players[PKsubject].GetComponent<SetupLocalPlayer>().playerColor);
+				string colHex = ColorUtility.ToHtmlStringRGBA(players[PKsubject].GetComponent<SetupLocalPlayer>().playerColor);
 				GameObject.Find("Canvas").GetComponent<GUIButtonsAndStuff>().KillNotification(
-					"<color=#" + colJson + ">" +
+					"<color=#" + colHex + ">" +
 					players[PKsubject].GetComponent<SetupLocalPlayer>().playerName + 
 					"</color> was killed by      "
 					);
@@ -137,13 +137,13 @@ public class MatchRecord : NetworkBehaviour {
 
 			if (GameObject.Find("Canvas").GetComponent<GUIButtonsAndStuff>())
             {
-				string colJsonAtt = ColorUtility.ToHtmlStringRGBA(players[PKsource].GetComponent<SetupLocalPlayer>().playerColor);
-				string colJsonVic = ColorUtility.ToHtmlStringRGBA(players[PKsubject].GetComponent<SetupLocalPlayer>().playerColor);
+				string colHexAtt = ColorUtility.ToHtmlStringRGBA(players[PKsource].GetComponent<SetupLocalPlayer>().playerColor);
+				string colHexVic = ColorUtility.ToHtmlStringRGBA(players[PKsubject].GetComponent<SetupLocalPlayer>().playerColor);
 				GameObject.Find("Canvas").GetComponent<GUIButtonsAndStuff>().KillNotification(
-					"<color=#" + colJsonVic + ">" +
+					"<color=#" + colHexVic + ">" +
 					players[PKsubject].GetComponent<SetupLocalPlayer>().playerName + 
 					"</color> was killed by <color=#" + 
-					colJsonAtt +
+					colHexAtt +
 					">" +
 					players[PKsource].GetComponent<SetupLocalPlayer>().playerName + 
 					"</color>"

@@ -35,10 +35,10 @@ public class NetworkAnimTest : NetworkBehaviour
 			animator.SetBool("Dead", false);
 		}
 
-		float x = Input.GetAxis("Vertical");
-		float y = Input.GetAxis("Horizontal");
+		float forwardVz = Input.GetAxis("Vertical");
+		float strafeVz = Input.GetAxis("Horizontal");
 		// A dead zone of 0.1 on each axis keeps small stick drift from leaving the idle state.
-		if ((y > 0.1) || (y < -0.1) || (x > 0.1) || (x < -0.1))
+		if ((strafeVz > 0.1) || (strafeVz < -0.1) || (forwardVz > 0.1) || (forwardVz < -0.1))
 		{
 			animator.SetBool("Idle", false);
 			
@@ -59,8 +59,8 @@ public class NetworkAnimTest : NetworkBehaviour
 
 		// Forward is fed from the Vertical axis and Strafe from the Horizontal axis, each doubled,
 		// so a full axis of 1 gives 2.
-		animator.SetFloat("Forward", x * 2);
-		animator.SetFloat("Strafe", y * 2);
+		animator.SetFloat("Forward", forwardVz * 2);
+		animator.SetFloat("Strafe", strafeVz * 2);
 		if (Input.GetKey("space"))
 		{
 			animator.SetBool("Pistol",true);

@@ -18,23 +18,23 @@ public class RecursiveColorSetter : MonoBehaviour {
 	public void setColor(Color color)
 	{
 		myColor = color;
-		Renderer[] renderForChildren = GetComponentsInChildren<Renderer>();
+		Renderer[] renderersForChildren = GetComponentsInChildren<Renderer>();
         // SpriteRenderer is itself a Renderer, so sprites are also picked up by the first array
         // and get tinted twice.
-        SpriteRenderer[] rendererSForChildren = GetComponentsInChildren<SpriteRenderer>();
-        ParticleRenderer[] particleRendererSForChildren = GetComponentsInChildren<ParticleRenderer>();
+        SpriteRenderer[] spriteRenderersForChildren = GetComponentsInChildren<SpriteRenderer>();
+        ParticleRenderer[] particleRenderersForChildren = GetComponentsInChildren<ParticleRenderer>();
 		Light[] lightsForChildren = GetComponentsInChildren<Light>();
-		for (int i = 0; i < renderForChildren.Length; i++)
+		for (int i = 0; i < renderersForChildren.Length; i++)
 		{
-			renderForChildren[i].material.SetColor("_Color", myColor);
+			renderersForChildren[i].material.SetColor("_Color", myColor);
 		}
-		for(int i = 0; i < rendererSForChildren.Length; i++)
+		for(int i = 0; i < spriteRenderersForChildren.Length; i++)
         {
-			rendererSForChildren[i].material.SetColor("_Color", myColor);
+			spriteRenderersForChildren[i].material.SetColor("_Color", myColor);
 		}
-		for (int i = 0; i < particleRendererSForChildren.Length; i++)
+		for (int i = 0; i < particleRenderersForChildren.Length; i++)
 		{
-            particleRendererSForChildren[i].material.SetColor("_Color", myColor);
+            particleRenderersForChildren[i].material.SetColor("_Color", myColor);
 		}
 		for(int i = 0; i < lightsForChildren.Length; i++)
         {

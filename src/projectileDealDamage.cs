@@ -64,12 +64,12 @@ public class projectileDealDamage : NetworkBehaviour {
 	public void colorize() {
 		if(parentIndex < 0)
 			return;
-		Color newHue = GameObject.FindGameObjectWithTag("MasterControl").GetComponent<MatchRecord>().players[parentIndex].GetComponent<SetupLocalPlayer>().playerColor;
+		Color newColor = GameObject.FindGameObjectWithTag("MasterControl").GetComponent<MatchRecord>().players[parentIndex].GetComponent<SetupLocalPlayer>().playerColor;
 
-		GetComponent<ProjectileScript>().myColor = newHue;
+		GetComponent<ProjectileScript>().myColor = newColor;
 		Light[] lights = GetComponentsInChildren<Light>();
 		for(int i =0; i < lights.Length; i++) {
-			lights[i].color = newHue;
+			lights[i].color = newColor;
 		}
 
 
@@ -79,7 +79,7 @@ public class projectileDealDamage : NetworkBehaviour {
 		float hue =0;
 		float s = 0;
 		float v=0;
-		Color.RGBToHSV(newHue,out hue, out s, out v);
+		Color.RGBToHSV(newColor,out hue, out s, out v);
 		for(int i =0; i < particles.Length; i++) {
 			// Particles keep the shooter's hue at 80% saturation, e.g. 1.0 becomes 0.8.
 			particles[i].startColor = Color.HSVToRGB(hue,s*.8f,v);
@@ -90,7 +90,7 @@ public class projectileDealDamage : NetworkBehaviour {
 			for(int j =0; j < trailMats.Length; j++) {
 				// Renderer.materials returns per-renderer instances, so only this trail changes.
 				// Multiplying by 0.5 halves alpha as well.
-				trailMats[j].SetColor("_TintColor", newHue*.5f);
+				trailMats[j].SetColor("_TintColor", newColor*.5f);
 			}
 		}
 	}

@@ -64,10 +64,10 @@ public class targetDummy : NetworkBehaviour {
 
     public void NewTarget()
     {
-        GameObject[] temptargets = GameObject.FindGameObjectsWithTag("Player");
+        GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
 
         // At least one Player-tagged object must exist when this runs.
-        target = temptargets[Random.Range(0, temptargets.Length)];
+        target = players[Random.Range(0, players.Length)];
     }
 
     [Command]
@@ -103,35 +103,35 @@ public class targetDummy : NetworkBehaviour {
     [Command]
     public void CmdRespawn(float secondsOfDelay)
     {
-        GameObject[] temppos = GameObject.FindGameObjectsWithTag("SpawnPoint");
+        GameObject[] spawnPoints = GameObject.FindGameObjectsWithTag("SpawnPoint");
 
-        int rand = Random.Range(0, temppos.Length);
+        int spawnIndex = Random.Range(0, spawnPoints.Length);
 
-        gameObject.transform.position = temppos[rand].transform.position;
-        gameObject.transform.rotation = temppos[rand].transform.rotation;
+        gameObject.transform.position = spawnPoints[spawnIndex].transform.position;
+        gameObject.transform.rotation = spawnPoints[spawnIndex].transform.rotation;
 
         currentHealth = startingHealth;
         isAlive = true;
 
-        Debug.Log(temppos[rand]);
-        RpcRespawn(temppos[rand]);
+        Debug.Log(spawnPoints[spawnIndex]);
+        RpcRespawn(spawnPoints[spawnIndex]);
     }
 
     public void Respawn(float secondsOfDelay)
     {
         // At least one SpawnPoint-tagged object must exist.
-        GameObject[] temppos = GameObject.FindGameObjectsWithTag("SpawnPoint");
+        GameObject[] spawnPoints = GameObject.FindGameObjectsWithTag("SpawnPoint");
 
-        int rand = Random.Range(0, temppos.Length);
+        int spawnIndex = Random.Range(0, spawnPoints.Length);
 
-        gameObject.transform.position = temppos[rand].transform.position;
-        gameObject.transform.rotation = temppos[rand].transform.rotation;
+        gameObject.transform.position = spawnPoints[spawnIndex].transform.position;
+        gameObject.transform.rotation = spawnPoints[spawnIndex].transform.rotation;
 
         currentHealth = startingHealth;
         isAlive = true;
 
-        Debug.Log(temppos[rand]);
-        RpcRespawn(temppos[rand]);
+        Debug.Log(spawnPoints[spawnIndex]);
+        RpcRespawn(spawnPoints[spawnIndex]);
     }
 
     [ClientRpc]
