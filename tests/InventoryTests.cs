@@ -17,7 +17,7 @@ public class InventoryTests : SceneTest {
 
 	// The spawner's weapon, then more weapons beside the local player.
 	GameObject[] Items(int extra) {
-		arena = Arena.Build(("Red", Color.red), ("Blue", Color.blue));
+		arena = Two();
 		inv = arena.players[0].GetComponent<BG_Inventory>();
 		Frames(2);
 		var items = new GameObject[extra + 1];

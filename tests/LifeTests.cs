@@ -7,8 +7,8 @@ using UnityStandardAssets.Characters.FirstPerson;
 using Xunit;
 
 public class LifeTests : SceneTest {
-	static Arena Two() {
-		Arena a = Arena.Build(("Red", Color.red), ("Blue", Color.blue));
+	static Arena Started() {
+		Arena a = Two();
 		Frames(1);
 		return a;
 	}
@@ -21,7 +21,7 @@ public class LifeTests : SceneTest {
 
 	[Fact]
 	public void StartUpTurnsOnTheLocalPlayerAloneAndDressesAndColoursEveryPlayer() {
-		Arena a = Two();
+		Arena a = Started();
 		GameObject me = a.players[0], you = a.players[1];
 		SetupLocalPlayer mine = me.GetComponent<SetupLocalPlayer>(), yours = you.GetComponent<SetupLocalPlayer>();
 		Assert.All(On(me), Assert.True);
@@ -43,7 +43,7 @@ public class LifeTests : SceneTest {
 
 	[Fact]
 	public void PSwapsTheLocalPlayerBetweenFirstAndThirdPerson() {
-		Arena a = Two();
+		Arena a = Started();
 		SetupLocalPlayer mine = a.players[0].GetComponent<SetupLocalPlayer>(), yours = a.players[1].GetComponent<SetupLocalPlayer>();
 		Input.SetKey(KeyCode.P, true);
 		Frames(1);
@@ -63,7 +63,7 @@ public class LifeTests : SceneTest {
 
 	[Fact]
 	public void HoldingEndKillsTheLocalPlayerOnceAndFiveSecondsLaterItIsBack() {
-		Arena a = Two();
+		Arena a = Started();
 		GameObject me = a.players[0], you = a.players[1];
 		var life = me.GetComponent<playerLife>();
 		me.transform.position = new Vector3(3, 0, 3);
@@ -93,7 +93,7 @@ public class LifeTests : SceneTest {
 
 	[Fact]
 	public void APickupWithinOneUnitHealsThePlayerUpToTheOverhealCapAndGoes() {
-		Arena a = Two();
+		Arena a = Started();
 		var life = a.players[1].GetComponent<playerLife>();
 		var heals = new[] { 7.3f, 9f }.Select(z => {
 			GameObject h = Make("Heal", null, new Vector3(0, 1, z));
@@ -159,7 +159,7 @@ public class LifeTests : SceneTest {
 
 	[Fact]
 	public void PlayersAreListedByTheirLobbyIndexWhateverTheSceneOrder() {
-		Arena a = Arena.Build(("Red", Color.red), ("Blue", Color.blue));
+		Arena a = Two();
 		a.players[0].GetComponent<SetupLocalPlayer>().myPlayerIndex = 1;
 		a.players[1].GetComponent<SetupLocalPlayer>().myPlayerIndex = 0;
 		Frames(1);
@@ -183,7 +183,7 @@ public class LifeTests : SceneTest {
 
 	[Fact]
 	public void BoardRowsSnapToTheirColourThenFadeAndTheBoardRebuildsWhenShown() {
-		Arena a = Two();
+		Arena a = Started();
 		KillBoardTable t = a.killBoardTable;
 		t.DefaultColor = Color.green;
 		t.FadeDuration = 1;
@@ -212,7 +212,7 @@ public class LifeTests : SceneTest {
 
 	[Fact]
 	public void AKillNoticeShowsOnACopyOfTheTemplateAndHidesAfterAWhile() {
-		Arena a = Two();
+		Arena a = Started();
 		a.canvas.GetComponent<GUIButtonsAndStuff>().KillNotification("Hi");
 		Notify copy = Object.FindObjectsOfType<Notify>(true).Single(n => n.gameObject != a.notifyTemplate);
 		Assert.Equal("Hi", copy.text.text);
@@ -225,7 +225,7 @@ public class LifeTests : SceneTest {
 
 	[Fact]
 	public void TheHudShowsTheLocalPlayersHealthAndHeldItemWhileItLives() {
-		Arena a = Two();
+		Arena a = Started();
 		GameObject me = a.players[0];
 		a.players[1].GetComponent<playerLife>().TakeDamage(10, 0);
 		me.GetComponent<playerLife>().TakeDamage(30, 1);

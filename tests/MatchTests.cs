@@ -4,7 +4,7 @@ using Xunit;
 public class MatchTests : SceneTest {
 	[Fact]
 	public void TheExampleMatchEndsWithOneKillAndTheVictimRespawned() {
-		Arena arena = Arena.Build(("Red", Color.red), ("Blue", Color.blue));
+		Arena arena = Two();
 		var lines = new List<string>();
 		Match.Play(arena, lines.Add);
 

@@ -180,7 +180,7 @@ public class MenuTests : SceneTest {
 
 	[Fact]
 	public void ResetLevelRevivesADeadInactiveDummyAndADeadPlayerAtItsSpawn() {
-		Arena arena = Arena.Build(("Red", Color.red), ("Blue", Color.blue));
+		Arena arena = Two();
 		GameObject dummy = Make("Dummy", null, new Vector3(5, 0, 5));
 		dummy.AddComponent<AudioSource>();
 		var td = dummy.AddComponent<targetDummy>();

@@ -6,7 +6,6 @@ using Xunit;
 public class MovementTests : SceneTest {
 	static Vector3 V(float x, float y, float z) => new Vector3(x, y, z);
 	static Vector3 At(Component c) => c.transform.position;
-	static Arena Two() => Arena.Build(("Red", Color.red), ("Blue", Color.blue));
 	static int Shots() => Object.FindObjectsOfType<projectileDealDamage>().Length;
 	static void Wall(Vector3 at, Vector3 size) => Make("Wall", null, at).AddComponent<BoxCollider>().size = size;
 

@@ -10,6 +10,7 @@ public abstract class SceneTest {
 		Random.InitState(7);
 	}
 
+	protected static Arena Two() => Arena.Build(("Red", Color.red), ("Blue", Color.blue));
 	protected static void Frames(int count) => Match.Frames(count);
 	// What the scripts print while act runs.
 	protected static string Logged(System.Action act) {

@@ -19,7 +19,7 @@ public class WeaponTests : SceneTest {
 	}
 
 	BG_ProjectileWeapon Held() {
-		arena = Arena.Build(("Red", Color.red), ("Blue", Color.blue));
+		arena = Two();
 		var inventory = arena.players[0].GetComponent<BG_Inventory>();
 		Frames(2);
 		Input.SetButton("ItemPickup", true);
@@ -169,7 +169,7 @@ public class WeaponTests : SceneTest {
 
 	[Fact]
 	public void StandAloneGunFiresWhileItsKeyIsHeld() {
-		arena = Arena.Build(("Red", Color.red), ("Blue", Color.blue));
+		arena = Two();
 		GameObject red = arena.players[0];
 		var gun = red.AddComponent<ShootWhenClickNonNetwork>();
 		gun.projectile = arena.projectilePrefab;
@@ -214,7 +214,7 @@ public class WeaponTests : SceneTest {
 
 	[Fact]
 	public void AHitDamagesTheFirstMatchOnlyAndSplashesWithinItsRadius() {
-		arena = Arena.Build(("Red", Color.red), ("Blue", Color.blue));
+		arena = Two();
 		GameObject wall = Target(new Vector3(10, 1, 2));
 		arena.players[1].transform.position = new Vector3(12, 0, 2);	// beside the hit, out of the shot's way
 		GameObject both = Target(new Vector3(20, 1, 2));
